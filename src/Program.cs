@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace CreateCompany
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+
+        [STAThread]
+        static void Main()
+        {
+            // Must run before any window is created for visual styles to take effect.
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Form1());
+        }
+    }
+}
