@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;
 
-using TaiRox.AccpacAPI;
+using LansaTra.AccpacAPI;
 
 namespace CreateCompany
 {
@@ -148,7 +148,7 @@ namespace CreateCompany
                     org.Status = (UInt16)reader.GetInt16(4);
 
                     org.DatabaseSpecification = reader.GetString(5).TrimEnd();
-                    AccpacOrgs.UnpackDatabaseSpecification(org.DatabaseSpecification, org.DriverID, ref org.DSN, ref org.ServerName, ref org.DatabaseName);
+                    AccpacOrgs.UnpackDatabaseSpecification(org.DatabaseSpecification, org.DriverID, out org.DSN, out org.ServerName, out org.DatabaseName);
 
                     org.SignonID = reader.GetString(6).TrimEnd();
                     org.SignonPW = (byte[])reader[7];

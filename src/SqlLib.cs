@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
 
-using TaiRox.AccpacAPI;
+using LansaTra.AccpacAPI;
 
 namespace CreateCompany
 {
