@@ -1,28 +1,11 @@
 #!/usr/bin/env bash
-# Starts Create Company with its stand-ins: builds, writes the stubs/Sage300 installation ("vault",
-# the default, or "old"), starts stubs/SqlServer on a fresh data folder and stubs/WebSite, runs
-# the program (under xvfb-run where there is no display) and stops the stand-ins when it exits.
+# Starts Create Company with its stand-ins: builds, starts stubs/SqlServer and stubs/WebSite,
+# writes the stubs/Sage300 installation ("vault", the default, or "old"), runs the program
+# (under xvfb-run where there is no display) and stops the stand-ins when it exits.
 set -u
 cd "$(dirname "$0")"
-# The rest runs in a network namespace of its own with only loopback, where Mono resolves the host
-# name (which the program connects to) to 127.0.0.1.
-if [ -z "${CREATECOMPANY_NETNS:-}" ]; then
-    dotnet build CreateCompany.sln -nologo -v q || exit 1
-    CREATECOMPANY_NETNS=1 exec unshare -n bash "$0" "$@"
-fi
-ip link set lo up
-
-work=$(mktemp -d)
-export MONO_REGISTRY_PATH="$work/registry"
+source stubs/standins.sh
 bash stubs/Sage300/install.sh "${1:-vault}" || exit 1
-dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$work/data" > "$work/sqlserver.log" 2>&1 &
-sqlserver=$!
-dotnet stubs/WebSite/bin/Debug/net10.0/WebSite.dll stubs/WebSite/updates.txt > "$work/website.log" 2>&1 &
-website=$!
-trap 'kill $sqlserver $website 2>/dev/null; wait 2>/dev/null; rm -rf "$work"' EXIT
-for port in 1433 8089; do
-    for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
-done
 
 if [ -n "${DISPLAY:-}" ]; then
     mono src/bin/Debug/net48/CreateCompany.exe
