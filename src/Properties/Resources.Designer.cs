@@ -138,7 +138,7 @@ namespace CreateCompany.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Company database {0} could not be created.  {1}.
+        ///   Looks up a localized string similar to Company database {0} could not be created.  Error: {1}.
         /// </summary>
         internal static string MSG_DB_CREATE_ERROR {
             get {
@@ -219,7 +219,7 @@ namespace CreateCompany.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Could not connect to {0} server {1} using {2}. Please check the user name and pa.
+        ///   Looks up a localized string similar to Could not connect to the {0} {1} using {2}. Please check the user name and password.
         /// </summary>
         internal static string MSG_MSSQL_SERVER_LOGIN_FAILED {
             get {
@@ -228,7 +228,7 @@ namespace CreateCompany.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Could not connect to {0} server {1} using {2} as {3}. Please check the login, or.
+        ///   Looks up a localized string similar to Could not connect to the {0} {1} using {2} as {3}. Please check the login, or use {4}.
         /// </summary>
         internal static string MSG_MSSQL_TRUSTED_LOGIN_FAILED {
             get {
