@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Globalization;
 using System.Net;
 using System.Windows.Forms;
+using LansaTra.Helpers;
 
 namespace CreateCompany
 {
@@ -18,25 +20,18 @@ namespace CreateCompany
 
             try
             {
-                string releaseDate = null, download = null;
+                NameValueCollection values;
                 using (var client = new WebClient())
                 {
-                    foreach (var line in client.DownloadString(Properties.Settings.Default.URLUpdates).Split('\n'))
-                    {
-                        var index = line.IndexOf('=');
-                        if (index < 0) continue;
-                        var name = line.Substring(0, index).Trim();
-                        if (name == "ReleaseDate") releaseDate = line.Substring(index + 1).Trim();
-                        if (name == "Download") download = line.Substring(index + 1).Trim();
-                    }
+                    values = Helper.ReadValues(client.DownloadString(Properties.Settings.Default.URLUpdates));
                 }
 
-                var released = DateTime.ParseExact(releaseDate ?? string.Empty, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                var released = DateTime.ParseExact(values["ReleaseDate"] ?? string.Empty, "yyyy-MM-dd", CultureInfo.InvariantCulture);
                 if (released.Date > buildDate.Date)
                 {
                     lblStatus.Text = string.Format("A newer version of {0}, released {1}, is available. This version was built {2}.",
                                                    Application.ProductName, released.ToShortDateString(), buildDate.ToShortDateString());
-                    lnkDownload.Text = download;
+                    lnkDownload.Text = values["Download"];
                     lnkDownload.Visible = true;
                 }
                 else

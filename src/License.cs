@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Windows.Forms;
+using LansaTra.Helpers;
 
 namespace CreateCompany
 {
@@ -107,13 +108,7 @@ namespace CreateCompany
                     {
                         var answer = client.UploadValues(Properties.Settings.Default.URLLicenseActivation,
                             new NameValueCollection { { "licensee", Licensee }, { "key", LicenseKey ?? string.Empty } });
-                        var values = new NameValueCollection();
-                        foreach (var line in Encoding.UTF8.GetString(answer).Split('\n'))
-                        {
-                            var index = line.IndexOf('=');
-                            if (index > 0)
-                                values[line.Substring(0, index).Trim()] = line.Substring(index + 1).Trim();
-                        }
+                        var values = Helper.ReadValues(Encoding.UTF8.GetString(answer));
 
                         if (!string.Equals(values["Granted"], "true", StringComparison.OrdinalIgnoreCase))
                         {
