@@ -94,7 +94,8 @@ namespace CreateCompany
                     return null;
                 }
 
-                return fiScript.OpenText().ReadToEnd();
+                using (var reader = fiScript.OpenText())
+                    return reader.ReadToEnd();
             }
             catch (Exception ex)
             {
@@ -365,8 +366,12 @@ namespace CreateCompany
             }
 
             // The org list is reloaded so the new company counts in later duplicate checks and in
-            // bulk totals. The system combo is rebuilt with its selection kept.
+            // bulk totals. The system combo is rebuilt with its selection kept. A vault that cannot
+            // be read again leaves the list as it was, with the new company in it.
+            var orgs = _orgList.orgs;
             _orgList.LoadOrgsTable();
+            if (_orgList.orgs == null)
+                _orgList.orgs = orgs;
             InitSystemOrgsCombobox();
             bmpNew_Click(sender, e);
             tabControl.SelectedIndex = 0;
@@ -842,6 +847,7 @@ namespace CreateCompany
             if (e.Index == tabControl.SelectedIndex)
             {
                 brush.Dispose();
+                textbrush.Dispose();
             }
             else
             {
@@ -956,6 +962,8 @@ namespace CreateCompany
                 return;
             }
             
+            OleDbConnection objConn = null;
+            OleDbDataReader bRecords = null;
             try
             {
                 _bExtendedCreate = true;
@@ -963,7 +971,7 @@ namespace CreateCompany
                 // The file extension picks the .xlsx or .xls connection string from settings, and
                 // the path is inserted by string.Format.
                 var sConnectionString = string.Format(Path.GetExtension(_spreadSheet).ToLower() == ".xlsx" ? Properties.Settings.Default.CONNECTION_STRING_XLSX : Properties.Settings.Default.CONNECTION_STRING_XLS, _spreadSheet);
-                var objConn = new OleDbConnection { ConnectionString = sConnectionString };
+                objConn = new OleDbConnection { ConnectionString = sConnectionString };
                 objConn.Open();
 
                 //get list of sheets
@@ -978,7 +986,7 @@ namespace CreateCompany
                 var cmd = new OleDbCommand { CommandText = "SELECT * FROM [" + arSheets[0] + "] WHERE [Database ID]<>?", Connection = objConn };
                 cmd.Parameters.AddWithValue("@p1", string.Empty);
 
-                var bRecords = cmd.ExecuteReader();
+                bRecords = cmd.ExecuteReader();
                 while (bRecords !=null && bRecords.Read())
                 {
                     var sOrgID = bRecords["Database ID"].ToString().Trim().ToUpper();
@@ -1030,8 +1038,10 @@ namespace CreateCompany
             }
             finally
             {
-                // The flag is reset here so single creates show their success message again. The
-                // form fields are also cleared whatever the outcome.
+                // The workbook is released whatever the outcome. The flag is reset here so single
+                // creates show their success message again. The form fields are also cleared.
+                if (bRecords != null) bRecords.Close();
+                if (objConn != null) objConn.Close();
                 _bExtendedCreate = false;
                 bmpNew_Click(new object(), EventArgs.Empty);
                 // Success means the org count grew by exactly iCreated. For example, with 10 orgs

@@ -64,7 +64,8 @@ namespace CreateCompany
         
         /// <summary>
         /// Rebuilds the list from scratch on every call. If the product is not installed, or the
-        /// secure store is supported but VaultSettings is unset, the list stays empty.
+        /// secure store is supported but VaultSettings is unset, the list stays empty. If the secure
+        /// store cannot be read, the list is null.
         /// </summary>
         internal void LoadOrgsTable()
         {
@@ -78,7 +79,12 @@ namespace CreateCompany
             if (_AccpacConfig.SupportsEnhancedSecurity)
             {
                 if (VaultSettings != null)
+                {
                     orgList = GetVaultOrgs();
+                    // Form1_Shown takes a null list as the sign that the vault could not be read.
+                    if (orgList == null)
+                        orgs = null;
+                }
             }
             else
             {
@@ -101,8 +107,7 @@ namespace CreateCompany
         /// <summary>
         /// Reads org entries from the secure store by joining the store's S_ORGS with the vault's
         /// V_ORGS on ORGID. An org with a row in only one of the two tables is not returned. Any
-        /// failure is swallowed, so the result is whatever was read before the error, possibly
-        /// empty.
+        /// failure returns null, so a list read only in part is never used.
         /// </summary>
         private Dictionary<string, AccpacOrg> GetVaultOrgs()
         {
@@ -142,7 +147,7 @@ namespace CreateCompany
                     org.OrgID = reader.GetString(0).TrimEnd();
                     org.Description = reader.GetString(1).TrimEnd();
                     // TYPE and STATUS are smallint columns. GetInt16 throws on any other column
-                    // type, and that would end the whole read silently through the catch below.
+                    // type, and that ends the whole read through the catch below.
                     org.OrgType = (AccpacOrgType)reader.GetInt16(2);
                     org.SystemOrgID = reader.GetString(3).TrimEnd();
                     org.Status = (UInt16)reader.GetInt16(4);
@@ -153,15 +158,14 @@ namespace CreateCompany
                     org.SignonID = reader.GetString(6).TrimEnd();
                     org.SignonPW = (byte[])reader[7];
 
-                    // Dictionary.Add throws on a duplicate ORGID, so the rows read so far are
-                    // returned and the rest are dropped.
+                    // Dictionary.Add throws on a duplicate ORGID, which fails the whole read.
                     orgList.Add(org.OrgID, org);
                 }
                 // The reader is set to null after closing so the finally block does not close it a
                 // second time.
                 reader.Close(); reader = null;
             }
-            catch { }
+            catch { orgList = null; }
             finally
             {
                 if (reader != null) reader.Close();
@@ -215,9 +219,10 @@ namespace CreateCompany
                 }
             }
 
-            // The org is removed from the cache even when the older table's Delete returned an
-            // error code, and even when the vault path was skipped because VaultSettings is null.
-            orgs.Remove(org);
+            // The org leaves the cache only when the older table's Delete succeeded, or when the
+            // vault delete succeeded or was skipped because VaultSettings is null.
+            if (rc == 0)
+                orgs.Remove(org);
             return rc;
         }
 
@@ -268,8 +273,8 @@ namespace CreateCompany
         }
 
         /// <summary>
-        /// Uses the same return codes as DeleteOrgRecord. The org is added to the cache whatever rc
-        /// the older API gives back, so the cache can list an org that failed to insert.
+        /// Uses the same return codes as DeleteOrgRecord. The org is added to the cache only when
+        /// rc is 0.
         /// </summary>
         internal int InsertOrgRecord(AccpacOrg org)
         {
@@ -303,7 +308,8 @@ namespace CreateCompany
                 }
             }
             // Add the ORG object to the OrgList collection.
-            orgs.Add(org);
+            if (rc == 0)
+                orgs.Add(org);
 
             return rc;
         }
@@ -434,13 +440,14 @@ namespace CreateCompany
         }
 
         /// <summary>
-        /// Each org is updated in its own transaction, and UpdateVaultOrg's false result is
-        /// ignored. This path therefore returns true even when some updates failed. Only a
-        /// connection failure reaches the caller, as an exception.
+        /// Each org is updated in its own transaction, so a failed update leaves the others in
+        /// place, and the result is false if any update failed. A connection failure reaches the
+        /// caller as an exception.
         /// </summary>
         private bool UpdateOrgs_New(List<AccpacOrg> updatedOrgs)
         {
             SqlConnection conn = null;
+            bool bResult = true;
 
             try
             {
@@ -448,7 +455,8 @@ namespace CreateCompany
 
                 for (int i = 0; i < updatedOrgs.Count; i++)
                 {
-                    UpdateVaultOrg(conn, updatedOrgs[i]);
+                    if (!UpdateVaultOrg(conn, updatedOrgs[i]))
+                        bResult = false;
                 }
             }
             finally
@@ -456,7 +464,7 @@ namespace CreateCompany
                 if (conn != null) conn.Close();
             }
 
-            return true;
+            return bResult;
         }
 
         private bool UpdateVaultOrg(SqlConnection conn, AccpacOrg org)
