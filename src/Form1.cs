@@ -1027,8 +1027,6 @@ namespace CreateCompany
                     }
                 }
 
-                if (bRecords != null) bRecords.Close();
-                objConn.Close();
                 return;
             }
             catch (Exception ex)
