@@ -844,16 +844,8 @@ namespace CreateCompany
             r = new Rectangle(r.X, r.Y + 3, r.Width, r.Height - 3);
             e.Graphics.DrawString(sTitle, e.Font, textbrush, r, sf);
             sf.Dispose();
-            if (e.Index == tabControl.SelectedIndex)
-            {
-                brush.Dispose();
-                textbrush.Dispose();
-            }
-            else
-            {
-                brush.Dispose();
-                textbrush.Dispose();
-            }
+            brush.Dispose();
+            textbrush.Dispose();
         }
 
         private void bmpNew_MouseEnter(object sender, EventArgs e)
