@@ -955,7 +955,7 @@ namespace CreateCompany
             }
             
             OleDbConnection objConn = null;
-            OleDbDataReader bRecords = null;
+            OleDbDataReader objRecords = null;
             try
             {
                 _bExtendedCreate = true;
@@ -978,18 +978,18 @@ namespace CreateCompany
                 var cmd = new OleDbCommand { CommandText = "SELECT * FROM [" + arSheets[0] + "] WHERE [Database ID]<>?", Connection = objConn };
                 cmd.Parameters.AddWithValue("@p1", string.Empty);
 
-                bRecords = cmd.ExecuteReader();
-                while (bRecords !=null && bRecords.Read())
+                objRecords = cmd.ExecuteReader();
+                while (objRecords !=null && objRecords.Read())
                 {
-                    var sOrgID = bRecords["Database ID"].ToString().Trim().ToUpper();
-                    var sSysDBID = bRecords["System Database ID"].ToString().Trim().ToUpper();
+                    var sOrgID = objRecords["Database ID"].ToString().Trim().ToUpper();
+                    var sSysDBID = objRecords["System Database ID"].ToString().Trim().ToUpper();
                     if(sOrgID.Equals(sSysDBID))
                     {
                       iExisting += 1;
                       continue;
                     }
-                    var sDesc = bRecords["Description"].ToString().Trim();
-                    var sDB = bRecords["Database"].ToString().Trim().ToUpper();
+                    var sDesc = objRecords["Description"].ToString().Trim();
+                    var sDB = objRecords["Database"].ToString().Trim().ToUpper();
 
                     // iCreated counts attempts, not successes. A row skipped by the check below is
                     // still counted, and the finally block finds the shortfall by comparing org
@@ -1030,7 +1030,7 @@ namespace CreateCompany
             {
                 // The workbook is released whatever the outcome. The flag is reset here so single
                 // creates show their success message again. The form fields are also cleared.
-                if (bRecords != null) bRecords.Close();
+                if (objRecords != null) objRecords.Close();
                 if (objConn != null) objConn.Close();
                 _bExtendedCreate = false;
                 bmpNew_Click(new object(), EventArgs.Empty);
