@@ -25,17 +25,17 @@ namespace CreateCompany
         public string orgID; // Org ID, if the database is mentioned in the Security Manager.
         public string orgDesc; // Only retreived for system manager orgs.
 
-        public bool isSystem { get { return orgType == AccpacOrgType.System_Manager ? true : false; } }
-        public bool isCompany { get { return orgType == AccpacOrgType.Company_Online ? true : false; } }
+        public bool isSystem { get { return orgType == AccpacOrgType.System_Manager; } }
+        public bool isCompany { get { return orgType == AccpacOrgType.Company_Online; } }
     }
 
     public class SchemaItem
     {
-        public string dbName;	// play in Database column.
-        public string tableName; // play in Table column.
-        public string objType;  // play in SQL Object Type column.
-        public string objName;  // play in SQL Object Name column.
-        public string notes;    // play in Notes column.
+        public string dbName;	// Display in Database column.
+        public string tableName; // Display in Table column.
+        public string objType;  // Display in SQL Object Type column.
+        public string objName;  // Display in SQL Object Name column.
+        public string notes;    // Display in Notes column.
     }
 
     class SqlLib
@@ -165,14 +165,14 @@ namespace CreateCompany
             {
                 // Checks db.UserName, not the userName argument. Any SMO error counts as no
                 // access.
-                return (db.IsAccessible && (IsOwner(db, db.UserName) || IsMemberOfDbOwnerRole(db, db.UserName))) ? true : false;
+                return db.IsAccessible && (IsOwner(db, db.UserName) || IsMemberOfDbOwnerRole(db, db.UserName));
             }
             catch { return false; }
         }
 
         public static bool IsOwner(Database db, string userName)
         {
-            return db.Owner.Equals(userName) ? true : false;
+            return db.Owner.Equals(userName);
         }
 
         public static bool IsMemberOfDbOwnerRole(Database db, string userName)
