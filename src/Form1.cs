@@ -187,10 +187,9 @@ namespace CreateCompany
             {
                 var bExists = false;
                 Database sysDb = null;
-                int i;
                 // One pass learns whether the target name is taken, ignoring case, and finds the
                 // system org's database by exact name. It stops early only once both are known.
-                for (i = 0; i < server.Databases.Count; i++)
+                for (var i = 0; i < server.Databases.Count; i++)
                 {
                     bExists = bExists || server.Databases[i].Name.Equals(sDatabase, StringComparison.CurrentCultureIgnoreCase);
                     if (server.Databases[i].Name.Equals(sysorg.DatabaseName))
@@ -399,7 +398,7 @@ namespace CreateCompany
             if (File.Exists(licenseFilePath))
             {
                 var licenseFile = new LicenseFile();
-                using (var fileReader = new StreamReader(LicenseFilePath))
+                using (var fileReader = new StreamReader(licenseFilePath))
                 {
                     try
                     {
@@ -998,7 +997,7 @@ namespace CreateCompany
                     // Descriptions are cut to 60 characters, the MaxLength of txtOrgDescription; a
                     // 75-character description keeps its first 60. A blank description or database
                     // falls back to the org ID.
-                    if (sDesc.Length > 60) sDesc = sDesc.Substring(0, 60);
+                    if (sDesc.Length > txtOrgDescription.MaxLength) sDesc = sDesc.Substring(0, txtOrgDescription.MaxLength);
                     if (sDesc.Length == 0) sDesc = sOrgID;
                     if (sDB.Length == 0) sDB = sOrgID;
 
